@@ -1,0 +1,14 @@
+namespace USSIMOview
+{
+    /// <summary>
+    /// Stages of a link's lifetime; Connecting and Disconnecting cover the time between a request
+    /// and its result.
+    /// </summary>
+    public enum ConnectionState
+    {
+        Disconnected,
+        Connecting,
+        Connected,
+        Disconnecting,
+    }
+}
