@@ -107,9 +107,12 @@ namespace USSIMOview.IO
 
         private int DoRead(byte[] buffer, int pos, int len)
         {
-            // This waits up to 50 ms and then reads only what is available, so it can return fewer
-            // bytes than len, including zero.
+            // This waits in 50 ms steps until at least one byte has come, since a zero-byte read
+            // means end of stream, and then reads only what is available, so it can return fewer
+            // bytes than len. A closed port throws, which ends the wait.
             int available = serialPort.BlockUntilBytesAvailable(50);
+            while (available == 0)
+                available = serialPort.BlockUntilBytesAvailable(50);
             int toRead = Math.Min(available, len);
             byte[] recvBuffer = new byte[toRead]; // default-initialized to \0
             uint bytesRead;
