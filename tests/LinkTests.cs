@@ -103,6 +103,15 @@ namespace USSIMOview.Tests
             var failure = items.Find(item => item.Category == "TcpConnectFailure");
             Assert.True(failure.Error);
             Assert.Same(thrown, failure.Exception);
+
+            // A host whose address is IPv6 connects too.
+            var listener6 = new TcpListener(IPAddress.IPv6Loopback, 0);
+            listener6.Start();
+            var ipv6 = new TcpStream("::1", ((IPEndPoint)listener6.LocalEndpoint).Port);
+            ipv6.Open();
+            listener6.AcceptSocket().Close();
+            ipv6.Close();
+            listener6.Stop();
         }
 
         [Fact]
@@ -126,6 +135,14 @@ namespace USSIMOview.Tests
 
             transport.WriteLine("SET {0}");
             Assert.Equal("SET {0}\r\n", ReadLine(peer));
+            // Lines written in quick succession arrive whole and in order.
+            var data = new string('0', 4000);
+            for (int i = 0; i < 100; i++)
+                transport.WriteLine(i + data);
+            peer.ReadTimeout = 5000;
+            var reader = new StreamReader(peer);
+            for (int i = 0; i < 100; i++)
+                Assert.Equal(i + data, reader.ReadLine());
             foreach (var part in new[] { "a\r", "\n\nb{", "0}\r\n", "partial" })
             {
                 Send(peer, part);

@@ -53,10 +53,13 @@ namespace USSIMOview.IO {
                 // Once the stream is closed, errors from reads in progress are not reported,
                 // because a read failing during shutdown is expected.
                 lock (locker) {
-                    if (!this.closed)
+                    if (!this.closed) {
                         ThreadPooling.HandleExceptionOnBehalf(ex);
+                        throw;
+                    }
                 }
-                // A failed read returns 0, which callers of Stream read as end of stream.
+                // A read failing after close returns 0, which callers of Stream read as end of
+                // stream; one failing while open is thrown, so the caller sees the failure.
                 return 0;
             }
         }

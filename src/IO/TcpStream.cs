@@ -55,8 +55,9 @@ namespace USSIMOview.IO
                 // Only the first resolved address is tried; if that connect fails, no other
                 // address is attempted.
                 socket = new Socket( possibleAddresses[0].AddressFamily, SocketType.Stream, ProtocolType.Tcp );
-                // Binds to any local address on a port the system picks before connecting.
-                socket.Bind( new IPEndPoint( IPAddress.Any, 0 ) );
+                // Binds to any local address of the same family, on a port the system picks, before
+                // connecting.
+                socket.Bind( new IPEndPoint( socket.AddressFamily == AddressFamily.InterNetworkV6 ? IPAddress.IPv6Any : IPAddress.Any, 0 ) );
                 logger.Log( "Connecting", "Address:\"{0}\"", possibleAddresses[0] );
                 socket.Connect( new IPEndPoint( possibleAddresses[0], port ) );
                 logger.Log( "Connected" );

@@ -128,9 +128,11 @@ namespace USSIMOview.IO
         }
 
         Queue<string> lineQueue = new Queue<string>();
+        object writeLocker = new object();
         /// <summary>
         /// Each call queues its own pool job, and pool jobs may run in any order or at the same
-        /// time, so strings are dequeued in order but may be written out of order.
+        /// time, so each job dequeues and writes under one lock, and strings are written whole and
+        /// in order.
         /// </summary>
         public void WriteLine( String nextLine )
         {
@@ -140,19 +142,22 @@ namespace USSIMOview.IO
             }
             ThreadPooling.QueueUserWorkItem( () =>
             {
-                string line;
-                lock ( lineQueue ) { line = lineQueue.Dequeue(); }
-                logger.LogFine( "SendingLine", line );
-                // Sends UTF-8 with CR LF appended, but incoming bytes are decoded one byte per
-                // character.
-                var send = Encoding.UTF8.GetBytes( line + "\r\n" );
-                try
+                lock ( writeLocker )
                 {
-                    stream.Write( send, 0, send.Length );
-                }
-                catch ( Exception exc )
-                {
-                    DoDispose( exc );
+                    string line;
+                    lock ( lineQueue ) { line = lineQueue.Dequeue(); }
+                    logger.LogFine( "SendingLine", line );
+                    // Sends UTF-8 with CR LF appended, but incoming bytes are decoded one byte per
+                    // character.
+                    var send = Encoding.UTF8.GetBytes( line + "\r\n" );
+                    try
+                    {
+                        stream.Write( send, 0, send.Length );
+                    }
+                    catch ( Exception exc )
+                    {
+                        DoDispose( exc );
+                    }
                 }
             } );
         }

@@ -17,8 +17,9 @@ namespace USSIMOview.Util
         public static void HandleExceptionOnBehalf( Exception exc )
         {
             // With no subscriber the exception is silently dropped.
-            if ( UnhandledThreadPoolException != null )
-                UnhandledThreadPoolException( exc );
+            var handler = UnhandledThreadPoolException;
+            if ( handler != null )
+                handler( exc );
         }
 
         /// <summary>
@@ -32,8 +33,9 @@ namespace USSIMOview.Util
             }
             catch ( Exception exc )
             {
-                if ( UnhandledThreadPoolException != null )
-                    UnhandledThreadPoolException( exc );
+                var handler = UnhandledThreadPoolException;
+                if ( handler != null )
+                    handler( exc );
             }
         }
 
@@ -51,8 +53,9 @@ namespace USSIMOview.Util
                 }
                 catch ( Exception exc )
                 {
-                    if ( UnhandledThreadPoolException != null )
-                        UnhandledThreadPoolException( exc );
+                    var handler = UnhandledThreadPoolException;
+                    if ( handler != null )
+                        handler( exc );
                 }
             } );
         }
