@@ -33,9 +33,7 @@ namespace USSIMOview.Util
             }
             catch ( Exception exc )
             {
-                var handler = UnhandledThreadPoolException;
-                if ( handler != null )
-                    handler( exc );
+                HandleExceptionOnBehalf( exc );
             }
         }
 
@@ -53,9 +51,7 @@ namespace USSIMOview.Util
                 }
                 catch ( Exception exc )
                 {
-                    var handler = UnhandledThreadPoolException;
-                    if ( handler != null )
-                        handler( exc );
+                    HandleExceptionOnBehalf( exc );
                 }
             } );
         }
