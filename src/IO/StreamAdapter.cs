@@ -69,9 +69,13 @@ namespace USSIMOview.IO {
             try {
                 this.write(buffer, offset, count);
             } catch (Exception ex) {
+                // Like Read: a write failing while open is reported and thrown, so the caller
+                // sees the failure; one failing after close is dropped.
                 lock (locker) {
-                    if (!this.closed)
+                    if (!this.closed) {
                         ThreadPooling.HandleExceptionOnBehalf(ex);
+                        throw;
+                    }
                 }
             }
         }
