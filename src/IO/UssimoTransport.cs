@@ -45,7 +45,6 @@ namespace USSIMOview.IO
         byte[] buffer = new byte[65536];
         void DoRead()
         {
-            Action readAction = null;
             lock ( locker )
             {
                 if ( disposed )
@@ -53,27 +52,23 @@ namespace USSIMOview.IO
                     return;
                 }
 
-                // Always true here, since readAction is a fresh local on every call.
-                if ( readAction == null )
+                Action readAction = () =>
                 {
-                    readAction = () =>
+                    try
                     {
-                        try
-                        {
-                            var bytesRead = stream.Read( buffer, 0, buffer.Length );
-                            // A zero-byte read means the far end closed; ProcessBuffer still runs
-                            // with zero bytes and then calls DoRead, which stops at the disposed
-                            // check.
-                            if ( bytesRead <= 0 )
-                                DoDispose( null );
-                            ProcessBuffer( bytesRead );
-                        }
-                        catch ( Exception exc )
-                        {
-                            DoDispose( exc );
-                        }
-                    };
-                }
+                        var bytesRead = stream.Read( buffer, 0, buffer.Length );
+                        // A zero-byte read means the far end closed; ProcessBuffer still runs
+                        // with zero bytes and then calls DoRead, which stops at the disposed
+                        // check.
+                        if ( bytesRead <= 0 )
+                            DoDispose( null );
+                        ProcessBuffer( bytesRead );
+                    }
+                    catch ( Exception exc )
+                    {
+                        DoDispose( exc );
+                    }
+                };
 
                 // Queued while holding the lock, so a concurrent DoDispose cannot slip between the
                 // disposed check and the queueing.
@@ -97,19 +92,14 @@ namespace USSIMOview.IO
                         // Consecutive terminators such as CR LF yield no empty lines.
                         if ( sb.Length > 0 )
                         {
-                            Action eventAction = null;
+                            var msg = sb.ToString();
+                            logger.LogFine( "LineArrived", msg );
+                            if ( LineArrived != null )
                             {
-                                var msg = sb.ToString();
-                                logger.LogFine( "LineArrived", msg );
-                                if ( LineArrived != null )
-                                {
-                                    if ( eventAction == null )
-                                        eventAction = () => LineArrived( DateTime.Now, msg );
-                                    // Handlers run on the reading thread while the lock is held,
-                                    // so they block further reads, and a handler that waits on a
-                                    // thread that needs this lock will deadlock.
-                                    ThreadPooling.ExecuteSynchronously( eventAction );
-                                }
+                                // Handlers run on the reading thread while the lock is held,
+                                // so they block further reads, and a handler that waits on a
+                                // thread that needs this lock will deadlock.
+                                ThreadPooling.ExecuteSynchronously( () => LineArrived( DateTime.Now, msg ) );
                             }
                             // A partial line with no terminator stays in sb and is continued by
                             // the next read.
