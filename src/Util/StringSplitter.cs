@@ -43,11 +43,9 @@ namespace USSIMOview.Util
             {
                 if (readPtr >= str.Length)
                     break;
-                {
-                    char c = str[readPtr++];
-                    if (c == delimiter) break;
-                    sb.Append(c);
-                }
+                char c = str[readPtr++];
+                if (c == delimiter) break;
+                sb.Append(c);
             }
             // Each part is trimmed, so "a , b" yields "a" and "b".
             part = sb.ToString().Trim();
